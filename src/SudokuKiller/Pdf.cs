@@ -6,6 +6,8 @@ using iText.Layout.Element;
 using iText.Layout.Properties;
 using System.IO;
 using System.Windows;
+using HorizontalAlignment = iText.Layout.Properties.HorizontalAlignment;
+using TextAlignment = iText.Layout.Properties.TextAlignment;
 
 namespace SudokuKiller
 {

@@ -1026,9 +1026,9 @@ namespace SudokuKiller
 
                 typ[sum] = xa.cType;
 
-                // Hint cells are saved only when they are visible on the board; hidden solver
-                // results are stored as spaces.
-                if(xa.cType == 'w' || xa.cType == 'u' || (xa.cType=='h' && xa.NaPlanszy)) stan[sum] = xa.GetContent();
+                // User and hint cells are saved only when they are visible on the board; hidden
+                // solver results are stored as spaces.
+                if(xa.cType == 'w' || ((xa.cType == 'u' || xa.cType=='h') && xa.NaPlanszy)) stan[sum] = xa.GetContent();
                 else stan[sum] =' ';
 
                 // Only the first difference matters; after that the flag stays true.

@@ -1317,6 +1317,12 @@ namespace SudokuKiller
                 bPrawo.IsEnabled = false;
                 bLewo.IsEnabled = false;
             }
+            else
+            {
+                bNoweLosowe.IsEnabled = true;
+                bPrawo.IsEnabled = true;
+                bLewo.IsEnabled = true;
+            }
             int j = GetIloscWzorzecUser();
             progressPasek.Value = GetIloscNaPlanszy();
 

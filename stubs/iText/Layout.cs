@@ -194,12 +194,15 @@ namespace iText.Layout.Element
                 x0 += (area.Width - widths.Sum()) / 2;
 
             double y = area.Y;
-            for (int i = 0; i < cells.Count; i++)
+            for (int r = 0; r < heights.Length; r++)
             {
-                double x = x0 + widths.Take(i % columns).Sum();
-                cells[i].Draw(gfx, new XRect(x, y, widths[i % columns], heights[i / columns]));
-                if (i % columns == columns - 1 || i == cells.Count - 1)
-                    y += heights[i / columns];
+                double x = x0;
+                for (int c = 0; c < columns && r * columns + c < cells.Count; c++)
+                {
+                    cells[r * columns + c].Draw(gfx, new XRect(x, y, widths[c], heights[r]));
+                    x += widths[c];
+                }
+                y += heights[r];
             }
             return y - area.Y;
         }

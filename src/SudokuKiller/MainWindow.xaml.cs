@@ -1074,8 +1074,8 @@ namespace SudokuKiller
 
         /// <summary>
         /// Builds one file line: pattern|types|state|name, 81 characters each for the first three
-        /// parts. User digits ('u') become pattern digits ('w') of the new puzzle, and the state
-        /// part starts all blank.
+        /// parts. User digits ('u') on the board become pattern digits ('w') of the new puzzle, a
+        /// cleared user cell is written as blank, and the state part starts all blank.
         /// </summary>
         private string GenerujLinieNoweSudoku()
         {
@@ -1104,7 +1104,7 @@ namespace SudokuKiller
                 sum = x + ((xa.iPanel - 1) * 9);
                 sum -= 1;
 
-                if (xa.GetContent() == ' ')
+                if (xa.GetContent() == ' ' || (xa.cType == 'u' && !xa.NaPlanszy))
                 {
                     typ[sum] = 'p';
                     wzorzec[sum] = ' ';
@@ -2119,8 +2119,8 @@ namespace SudokuKiller
                                 bDodaj.IsEnabled = true;
                             }
 
-                            // Typing the cell's own pattern digit leaves it as it is, so it does
-                            // not count as a change to the pattern.
+                            // Typing the cell's own pattern digit puts the cell back to its given,
+                            // so it does not count as a change to the pattern.
                             if (li != xa.iWzorzec)
                             {
                                 xa.PutiContent(li, false, "PutArr2");
@@ -2131,6 +2131,7 @@ namespace SudokuKiller
                                     xa.SetColor('u');
                                 xa.NaPlanszy = true;
                             }
+                            else xa.SetWzorzec("PutArr");
 
                             if (plik.GetIloscSudoku() < AktSudoku)
                             {

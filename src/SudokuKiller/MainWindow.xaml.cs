@@ -1951,7 +1951,12 @@ namespace SudokuKiller
         {
             if (AktSudoku <= plik.GetIloscSudoku())
             {
-                ZapamietajLinieStanTyp();
+                if (!ZapamietajLinieStanTyp())
+                {
+                    Steruj("ClickOtworzLosowe");
+                    UstawbAkt();
+                    return;
+                }
             }
             else if (bDodaj.IsEnabled && MessageBox.Show("Zapisać nowe sudoku?", "Question", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
             {
@@ -2014,11 +2019,17 @@ namespace SudokuKiller
         }
 
         /// <summary>
-        /// The current puzzle is saved before the grid is cleared for a new one.
+        /// The current puzzle is saved before the grid is cleared for a new one. If the user declines
+        /// to save a changed pattern, the grid stays.
         /// </summary>
         private void ButtonNowePuste(object sender, RoutedEventArgs e)
         {
-            ZapamietajLinieStanTyp();
+            if (!ZapamietajLinieStanTyp())
+            {
+                Steruj("ButtonNowePuste");
+                UstawbAkt();
+                return;
+            }
             plik.ZapiszPlikSudoku();
 
             TworzPusteSudoku();

@@ -902,11 +902,11 @@ namespace SudokuKiller
             return semCofania;
         }
         /// <summary>
-        /// Returns true when any of the bits 0 to 8 is set. Bit 9 plays no part in this test.
+        /// Returns true when any of the bits 1 to 9, one for each digit, is set.
         /// </summary>
         public bool CzyMozliwe()
         {
-            if (bitMozliwe[0] == false && bitMozliwe[1] == false
+            if (bitMozliwe[9] == false && bitMozliwe[1] == false
                 && bitMozliwe[2] == false
                 && bitMozliwe[3] == false
             && bitMozliwe[4] == false

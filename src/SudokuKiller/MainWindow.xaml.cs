@@ -1150,7 +1150,7 @@ namespace SudokuKiller
         {
             foreach (Pole xa in stTeSame)
             {
-                xa.but.Background = (Brush)xa.GetColorObj();
+                xa.but.Background = xa.GetColorObj();
             }
             stTeSame.Clear();
         }
@@ -1203,7 +1203,7 @@ namespace SudokuKiller
             {
                 if (xa.iLiniaPio == iKolorujPio || xa.iLiniaPoz == iKolorujPoz)
                     if (krokAktM > xa.iKrokMaly)
-                        xa.but.Background = (Brush)xa.GetColorObj();
+                        xa.but.Background = xa.GetColorObj();
                     else
                         xa.but.Background = Brushes.White;
             }
@@ -2242,7 +2242,7 @@ namespace SudokuKiller
                     {
                         if (xa.sName == bAkt.Name)
                         {
-                            bAkt.Background = (Brush)xa.GetColorObj();
+                            bAkt.Background = xa.GetColorObj();
                         }
                     }
                 }
@@ -2265,7 +2265,7 @@ namespace SudokuKiller
         {
             foreach (Pole xa in stButtons)
             {
-                xa.but.Background = (Brush)xa.GetColorObj();
+                xa.but.Background = xa.GetColorObj();
             }
             stButtons.Clear();
 
@@ -2442,7 +2442,7 @@ namespace SudokuKiller
                 xmlWritter.WriteEndElement();
 
                 // bAkt must be set here; its name is restored into bAkt on the next start.
-                xmlWritter.WriteElementString("AktualnyButton", bAkt.Name.ToString());
+                xmlWritter.WriteElementString("AktualnyButton", bAkt.Name);
 
                 xmlWritter.WriteElementString("Wersja", "1.3");
 

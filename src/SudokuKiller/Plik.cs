@@ -37,8 +37,8 @@ namespace SudokuKiller
         {
             if (File.Exists(dataPath))
             {
-                string[] koleX = File.ReadAllLines(dataPath, Encoding.UTF8);
-                int sumaR = koleX.Length;
+                string[] linie = File.ReadAllLines(dataPath, Encoding.UTF8);
+                int sumaR = linie.Length;
                 if (sumaR < 1)
                 {
                     return false;
@@ -51,11 +51,11 @@ namespace SudokuKiller
 
                 for (int i = 0; i < sumaR; i++)
                 {
-                    if (koleX[i].Length > 245)
+                    if (linie[i].Length > 245)
                     {
                         // RemoveEmptyEntries drops empty fields, so an empty type or state shifts
                         // later fields left; the name field is optional.
-                        string[] podzial = koleX[i].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] podzial = linie[i].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
                         if (podzial.Length < 3)
                         {
                             return false;
@@ -232,17 +232,17 @@ namespace SudokuKiller
         {
 
             int licznik = GetIloscSudoku();
-            string[] koleX = new string[licznik];
+            string[] linie = new string[licznik];
             for (int s = 0; s < licznik; s++)
             {
                 if (aNazwaSudoku == null)
-                    koleX[s] = aWzorzec[s] + "|" + aTyp[s] + "|" + aStan[s] + "|";
+                    linie[s] = aWzorzec[s] + "|" + aTyp[s] + "|" + aStan[s] + "|";
                 else
-                    koleX[s] = aWzorzec[s] + "|" + aTyp[s] + "|" + aStan[s] + "|" + aNazwaSudoku[s];
+                    linie[s] = aWzorzec[s] + "|" + aTyp[s] + "|" + aStan[s] + "|" + aNazwaSudoku[s];
             }
             if (File.Exists(dataPath))
             {
-                File.WriteAllLines(dataPath, koleX, Encoding.UTF8);
+                File.WriteAllLines(dataPath, linie, Encoding.UTF8);
                 return true;
             }
             else

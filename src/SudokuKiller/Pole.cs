@@ -666,7 +666,7 @@ namespace SudokuKiller
             }
         }
         /// <summary>
-        /// Parses the solution digit with the same rules as SetIContent: only "1" to "9" count, and
+        /// Parses the pattern digit with the same rules as SetIContent: only "1" to "9" count, and
         /// anything else stores 0.
         /// </summary>
         public void SetIWzorzec(string content)
@@ -715,7 +715,7 @@ namespace SudokuKiller
             }
         }
         /// <summary>
-        /// Returns a space for 0 so that a blank solution digit prints as empty.
+        /// Returns a space for 0 so that a blank pattern digit prints as empty.
         /// </summary>
         public char GetWzorzec()
         {
@@ -804,7 +804,7 @@ namespace SudokuKiller
 
         }
         /// <summary>
-        /// Copies the solution digit into the cell and shows it, turning the cell into a given
+        /// Copies the pattern digit into the cell and shows it, turning the cell into a given
         /// cell. debF is only stored, for later reading through GetDebugFunk.
         /// </summary>
         public void SetWzorzec(

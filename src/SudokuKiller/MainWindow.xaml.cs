@@ -1714,9 +1714,7 @@ namespace SudokuKiller
         //Display dialog
         private void DisplayDialog(string caption, string messageBoxText)
         {
-            MessageBoxButton button = MessageBoxButton.OK;
-            MessageBoxImage icon = MessageBoxImage.Asterisk;
-            MessageBox.Show(messageBoxText, caption, button, icon);
+            MessageBox.Show(messageBoxText, caption, MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
         /// <summary>
